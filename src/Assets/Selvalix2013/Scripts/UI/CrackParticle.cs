@@ -1,0 +1,8 @@
+using UnityEngine;
+public class CrackParticle : TPParticle 
+{
+    public void ExplodeDir(Vector2 speed)
+    {
+        thisTransform.up = speed;
+    }
+}
