@@ -1,7 +1,4 @@
 using UnityEngine;
-using ElneDor;
-using ElneDorBmpTool;
-using ControlFreak2;
 
 
 /*

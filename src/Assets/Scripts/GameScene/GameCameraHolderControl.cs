@@ -1,8 +1,7 @@
 using System;
 using UnityEngine;
-using TPBase;
+using static TPBase;
 using PIXELOUTRUN;
-using PELMEVAN;
 
 /// <summary>
 /// Game camera holder control.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using PELMEVAN;
 using PIXELOUTRUN;
 
 [AddComponentMenu("TPScript/Class/GridsLine")]

@@ -1,6 +1,6 @@
 using System.Collections;
 using UnityEngine;
-using TPBase;
+using static TPBase;
 
 /// <summary>
 /// Laser blade.

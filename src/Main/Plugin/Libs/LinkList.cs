@@ -50,7 +50,7 @@ public class TPLinkList
             return;
 
         Node.NodeMaster = this;
-        Node.NodeCallBack = this._cb_RemoveNode;
+        Node.NodeCallBack = _cb_RemoveNode;
         Node.NodeNext = NodeA.NodeNext;
         NodeA.NodeNext = Node;
         Node.NodePrev = NodeA;
@@ -74,7 +74,7 @@ public class TPLinkList
             return;
 
         Node.NodeMaster = this;
-        Node.NodeCallBack = this._cb_RemoveNode;
+        Node.NodeCallBack = _cb_RemoveNode;
 
         if (NodeFirst == null)
         {
@@ -104,7 +104,7 @@ public class TPLinkList
             return;
 
         Node.NodeMaster = this;
-        Node.NodeCallBack = this._cb_RemoveNode;
+        Node.NodeCallBack = _cb_RemoveNode;
 
         if (NodeFirst == null)
         {
@@ -139,7 +139,7 @@ public class TPLinkList
         }
 
         Node.NodeMaster = this;
-        Node.NodeCallBack = this._cb_RemoveNode;
+        Node.NodeCallBack = _cb_RemoveNode;
 
         if (NodeFirst == null)
         {
@@ -231,7 +231,7 @@ public class TPLinkList
             while (CList.NodeFirst != null)
             {
                 CList.NodeFirst.NodeMaster = this;
-                CList.NodeFirst.NodeCallBack = this._cb_RemoveNode;
+                CList.NodeFirst.NodeCallBack = _cb_RemoveNode;
                 CList.NodeFirst = CList.NodeFirst.NodeNext;
             }
 
@@ -264,7 +264,7 @@ public class TPLinkList
             while (CList.Total != 0)
             {
                 CList.NodeFirst.NodeMaster = this;
-                CList.NodeFirst.NodeCallBack = this._cb_RemoveNode;
+                CList.NodeFirst.NodeCallBack = _cb_RemoveNode;
                 CList.NodeFirst = CList.NodeFirst.NodeNext;
                 --CList.Total;
             }

@@ -4,9 +4,13 @@ public class DodgeCar : ObstacleCarBase
 {
     const float startSpeedPlyerYDist = 8.0f;
 
+    public const PIXELOUTRUN.OBSTACLE_TYPE TypeBase = PIXELOUTRUN.OBSTACLE_TYPE.DODGE_CAR_0;
+    public const int MaxCarType = 3;
+
     public enum MODE
     {
         STOP = 0,
+        MAX_SPEED,
         TURN_LEFT_90,
         TURN_RIGHT_90,
         SLOW_FORWARD_CHASE,

@@ -1,8 +1,7 @@
 using System.Collections;
 using UnityEngine;
-using PELMEVAN;
 using PIXELOUTRUN;
-using TPBase;
+using static TPBase;
 
 public class IAPStoreIcon : TPSpriteMeta
 {

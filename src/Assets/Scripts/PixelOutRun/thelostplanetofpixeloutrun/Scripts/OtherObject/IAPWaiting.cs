@@ -1,6 +1,5 @@
 using UnityEngine;
-using PELMEVAN;
-using TPBase;
+using static TPBase;
 using PIXELOUTRUN;
 
 [AddComponentMenu("TPScript/Class/IAPWaiting")]

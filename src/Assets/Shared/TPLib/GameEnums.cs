@@ -1,0 +1,23 @@
+namespace PIXELOUTRUN
+{
+	public enum PLAYER_TYPE
+	{
+		LAMBORGHINI_YELLOW = 0,
+		SUPER_CAR_ONE,
+		NINJA,
+	}
+
+	public enum OBSTACLE_TYPE
+	{
+		DUCK = 0,
+		BOX_WOOD,
+		BALL_GLASS,
+		CAUTION_STONE,
+		DODGE_CAR_0,
+		DODGE_CAR_1,
+		DODGE_CAR_2,
+		DODGE_POLICE,
+		AIR_FIGHTER,
+		AIR_LINE_747,
+	}
+}

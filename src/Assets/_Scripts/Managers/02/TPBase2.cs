@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public static class TPBase2
+{
+    public static TPSpriteManager2 SpriteManager2;
+}
