@@ -5,8 +5,6 @@ using PIXELOUTRUN;
 
 public static class Scene
 {
-	public const float FrameTime = 0.02f;
-
 	static Transform prefabs;
 	static TitleControl title;
 	static List<GameObject> roots = new List<GameObject>();
@@ -80,7 +78,7 @@ public static class Scene
 	{
 		GameObject go = Obj(type.ToString(), prefabs, 0f, 0f, layer);
 		go.AddComponent<SpriteRenderer>();
-		Body(go, kinematic, 1f);
+		Body(go, kinematic, layer == 12 ? 1f : 0f);
 		Box(go, w, h);
 		T o = go.AddComponent<T>();
 		o.type = type;
@@ -123,6 +121,9 @@ public static class Scene
 
 	public static void Build()
 	{
+		Host.Reset();
+		TPObjectVault.ClearVaultData();
+		PO.CurrentScoreVault = new ScoreVault();
 		Screen.width = 960;
 		Screen.height = 640;
 		Screen.orientation = ScreenOrientation.LandscapeLeft;
@@ -225,7 +226,7 @@ public static class Scene
 		Input.acceleration = g;
 		AccelerationEvent e = new AccelerationEvent();
 		e.acceleration = g;
-		e.deltaTime = FrameTime;
+		e.deltaTime = Host.FrameStep;
 		Input.accelerationEvents = new AccelerationEvent[] { e };
 	}
 
@@ -245,20 +246,7 @@ public static class Scene
 
 	public static void Wait(float seconds)
 	{
-		Host.RunFrames(Mathf.RoundToInt(seconds / FrameTime));
-	}
-
-	static int Live<T>() where T : TPObjectSuper
-	{
-		Object[] objs = Object.FindObjectsOfType(typeof(T));
-		int n = 0;
-		for(int i = 0; i < objs.Length; i++)
-		{
-			T o = (T)objs[i];
-			if(o.gameObject.activeInHierarchy && !o.bRecycled)
-				n++;
-		}
-		return n;
+		Host.RunFrames(Mathf.RoundToInt(seconds / Host.FrameStep));
 	}
 
 	public static string Status()
@@ -270,6 +258,6 @@ public static class Scene
 			"t={0:0.00} car=({1:0.00},{2:0.00}) speed={3:0.00} angle={4:0.0} score={5} total={6} best={7} rage={8}/{9}{10} burnt={11} obstacles={12} boards={13} run={14}",
 			Time.time, p.x, p.y, car.thisRigidbody2D.velocity.magnitude, TPMath.TrimAngle(car.transform.eulerAngles.z),
 			title.Score, vault.TotalScore, vault.BestScore, title.RageBar.Rage, title.RageBar.RageTotal,
-			title.bReleaseRage ? " released" : "", title.HitCars, Live<Obstacle>(), Live<RoadBoard>(), title.bPlaying ? "on" : "off");
+			title.bReleaseRage ? " released" : "", title.HitCars, Object.FindObjectsOfType(typeof(Obstacle)).Length, Object.FindObjectsOfType(typeof(RoadBoard)).Length, title.bPlaying ? "on" : "off");
 	}
 }

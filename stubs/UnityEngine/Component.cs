@@ -34,6 +34,11 @@ namespace UnityEngine
             return gameObject.GetComponentsInChildren<T>();
         }
 
+        public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
+        {
+            return gameObject.GetComponentsInChildren<T>(includeInactive);
+        }
+
         internal virtual bool IsEnabled() { return true; }
         internal virtual void OnAwake() { }
         internal virtual void OnEnabled() { }

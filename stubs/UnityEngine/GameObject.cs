@@ -106,12 +106,17 @@ namespace UnityEngine
 
         public T[] GetComponentsInChildren<T>() where T : Component
         {
+            return GetComponentsInChildren<T>(false);
+        }
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
+        {
             List<T> found = new List<T>();
             List<GameObject> tree = new List<GameObject>();
             CollectTree(tree);
             foreach (GameObject go in tree)
             {
-                if (!go.activeInHierarchy)
+                if (!includeInactive && !go.activeInHierarchy)
                     continue;
                 foreach (Component c in go.components)
                     if (c is T)

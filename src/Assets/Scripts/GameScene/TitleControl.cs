@@ -48,19 +48,11 @@ public class TitleControl : TPObject
 	{
 		Object[] objs = FindObjectsOfType(typeof(Obstacle));
 		for(int i = 0; i < objs.Length; i++)
-		{
-			Obstacle o = (Obstacle)objs[i];
-			if(o.gameObject.activeInHierarchy && !o.bRecycled)
-				o.Recycle();
-		}
+			((Obstacle)objs[i]).Recycle();
 
 		objs = FindObjectsOfType(typeof(RoadBoard));
 		for(int i = 0; i < objs.Length; i++)
-		{
-			RoadBoard b = (RoadBoard)objs[i];
-			if(b.gameObject.activeInHierarchy && !b.bRecycled)
-				b.Recycle();
-		}
+			((RoadBoard)objs[i]).Recycle();
 	}
 
 	public void StartGame()

@@ -3,9 +3,6 @@ using UnityEngine;
 
 public class TPTextureNumberMeta2 : TPObjectSuper
 {
-    public Color initColor = new Color(0.5f, 0.5f, 0.5f, 0.5f);
-    public TPAlign Align = TPAlign.CENTER_MIDDLE;
-
     List<TPSpriteCell2> cells = new List<TPSpriteCell2>();
 
     public bool bTextShown { get; private set; }
@@ -20,12 +17,10 @@ public class TPTextureNumberMeta2 : TPObjectSuper
         thisTransform = transform;
         Accessory = GetAccessory(this);
         Accessory.SpriteMode = TPSpriteMode.PLANE;
-        Accessory._UpdateVariableColorFrom(initColor);
 
         TPObjectAwake();
     }
 
-    // the string is laid out from left to right in this object's space, placed on its origin by Align
     public void SetText(string text)
     {
         RemoveCells();
@@ -46,25 +41,12 @@ public class TPTextureNumberMeta2 : TPObjectSuper
             }
 
             cell.clientTransform = thisTransform;
-            cell.Align = TPAlign.X_LEFT | (Align & TPAlign.Y_MASK);
+            cell.Align = TPAlign.X_LEFT;
             cell.Rotation = Quaternion.identity;
             cell.Scale = Vector3.one;
             cell.Pos = new Vector3(x, 0f, 0f);
-            cell.color = Accessory.CurVar.Color;
             x += GetCellWidth(cell);
             cells.Add(cell);
-        }
-
-        float offset;
-        switch (Align & TPAlign.X_MASK)
-        {
-            case TPAlign.X_LEFT: offset = 0f; break;
-            case TPAlign.X_RIGHT: offset = -x; break;
-            default: offset = -x * 0.5f; break;
-        }
-        for (int i = 0; i < cells.Count; i++)
-        {
-            cells[i].Pos += new Vector3(offset, 0f, 0f);
         }
 
         bTextShown = true;

@@ -229,7 +229,7 @@ public class TPObjectSuper : TPObjectThread
 
     public virtual void DieAll(System.Type type)
     {
-        TPObjectSuper[] objs = GetComponentsInChildren<TPObjectSuper>();
+        TPObjectSuper[] objs = GetComponentsInChildren<TPObjectSuper>(true);
         for (int i = 0; i < objs.Length; i++)
         {
             if (type.IsInstanceOfType(objs[i]))
