@@ -210,8 +210,8 @@ public class TPSpriteCell2
                 }
                 else
                 {
-                    num3 = -num4 / num;
-                    num4 = num + num4 % num;
+                    num3 = (num2 - num4) / num;
+                    num4 = (num + num4 % num) % num;
                     flag = true;
                 }
             }
@@ -330,7 +330,7 @@ public class TPSpriteCell2
     public void UpdateAnim()
     {
         this.RefreshTimeTick();
-        if (this.curAnimPlayMode == TPSpriteAnimMode2.NONE || this.curAnim == null || this.curAnim.Frames == null)
+        if (this.curAnimPlayMode == TPSpriteAnimMode2.NONE || this.curAnimPlayState == TPSpriteAnimMode2.STOP || this.curAnim == null || this.curAnim.Frames == null)
         {
             return;
         }
