@@ -27,8 +27,7 @@ public class DodgeCar : ObstacleCarBase
             HitIcon p = TPUnity.New(PO.Title.HitIconPrefab) as HitIcon;
             p.SetTarget(this);
         }
-        if(MoveMode != MODE.STOP)
-            NewThread(Thread_Move);
+        NewThread(Thread_Move);
     }
 
     public override void ReuseReset(object data)
