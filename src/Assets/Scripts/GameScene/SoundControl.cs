@@ -73,9 +73,6 @@ public class SoundControl : MonoBehaviour
 
 	public void StopAndRecycle(AudioSource s)
 	{
-		if(s == null)
-			return;
-		s.Stop();
 		RecycleAudio(s);
 	}
 

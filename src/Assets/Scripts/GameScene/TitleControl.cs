@@ -44,15 +44,11 @@ public class TitleControl : TPObject
 
 	//////////////////////////////////////////////////////////////////
 	// Game flow
-	void RecycleLastRun()
+	void RecycleLive(System.Type type)
 	{
-		Object[] objs = FindObjectsOfType(typeof(Obstacle));
+		Object[] objs = FindObjectsOfType(type);
 		for(int i = 0; i < objs.Length; i++)
-			((Obstacle)objs[i]).Recycle();
-
-		objs = FindObjectsOfType(typeof(RoadBoard));
-		for(int i = 0; i < objs.Length; i++)
-			((RoadBoard)objs[i]).Recycle();
+			((TPObjectSuper)objs[i]).Recycle();
 	}
 
 	public void StartGame()
@@ -61,7 +57,8 @@ public class TitleControl : TPObject
 		HitCars = 0;
 		bPlaying = true;
 
-		RecycleLastRun();
+		RecycleLive(typeof(Obstacle));
+		RecycleLive(typeof(RoadBoard));
 
 		PO.Grids.Reset();
 		PO.GameCameraHolder.StartNewGame();

@@ -56,8 +56,8 @@ public class TPObjectSuper : TPObjectThread
     ////////////////////////////////////////////////////////////
     public TPCode NewThread(TPThread thread)
     {
-        TPCode t = NewThreadCode();
-        StartCoroutine(thread(t));
+        TPCode t;
+        NewThread(thread, out t);
         return t;
     }
 
@@ -212,7 +212,7 @@ public class TPObjectSuper : TPObjectThread
     {
     }
 
-    public virtual void Die()
+    void DieNow()
     {
         Destructor();
         if (Accessory != null)
@@ -220,6 +220,11 @@ public class TPObjectSuper : TPObjectThread
             Accessory.bDead = true;
         }
         Destroy(gameObject);
+    }
+
+    public virtual void Die()
+    {
+        DieNow();
     }
 
     public virtual void DieAll()
@@ -234,12 +239,7 @@ public class TPObjectSuper : TPObjectThread
         {
             if (type.IsInstanceOfType(objs[i]))
             {
-                objs[i].Destructor();
-                if (objs[i].Accessory != null)
-                {
-                    objs[i].Accessory.bDead = true;
-                }
-                Destroy(objs[i].gameObject);
+                objs[i].DieNow();
             }
         }
     }
