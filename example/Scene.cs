@@ -210,7 +210,7 @@ public static class Scene
 		for(int i = 0; i < DodgeCar.MaxCarType; i++)
 			CarPrefab<DodgeCar>(DodgeCar.TypeBase + i, 8f + i, 5f, 6f);
 		CarPrefab<PoliceCar>(OBSTACLE_TYPE.DODGE_POLICE, 16f, 5f, 12f);
-		PlanePrefab<AirFighter>(OBSTACLE_TYPE.AIR_FIGHTER, 2f, 25f, 15f, 20f);
+		PlanePrefab<AirFighter>(OBSTACLE_TYPE.AIR_FIGHTER, 2f, 25f, 5f, 20f);
 		PlanePrefab<AirLine>(OBSTACLE_TYPE.AIR_LINE_747, 4f, 15f, 8f, 10f);
 
 		for(int i = 0; i < roots.Count; i++)

@@ -337,8 +337,10 @@ public class FrameworkRuleTests : TestScene
         text.SetText("1,2 3");
         Assert.Equal("1,23", m.Text());
         Assert.Equal(new float[] { 0f, 1f, 1.5f, 3f }, m.Shown().ConvertAll(c => c.Pos.x).ToArray());
+        text.SetColor(new Color(1f, 0f, 0f, 1f));
         text.SetText("7");
         Assert.Equal("7", m.Text());
+        Near(new Color(1f, 0f, 0f, 1f), m.Shown()[0].color);
     }
 
     [Fact]

@@ -71,7 +71,9 @@ public class GameRuleTests
         Assert.True(Game.Until(() => plane.EngineSound.volume < 0.5f, 10f));
         Assert.True(plane.thisCollider2D.isTrigger);
         Assert.True(Game.Until(() => Game.Playing(16) == 0, 2f));
+        AudioSource next = TPBase.SoundObject.PlayOne(20, true);
         Assert.True(Game.Until(() => plane.bRecycled, 3f));
+        Assert.True(next.isPlaying);
         Assert.Null(plane.EngineSound);
         Assert.False(PO.Player.bDie);
     }
@@ -262,6 +264,11 @@ public class GameRuleTests
         Scene.Untouch();
         Scene.Wait(0.4f);
         Assert.True(Game.Angle(PO.Player) < -10f);
+
+        PO.Title.StartGame();
+        Scene.Wait(0.1f);
+        Assert.False(PO.Player.bControlPlayer);
+        Assert.Equal(0f, Game.Angle(PO.Player));
     }
 
     [Fact]

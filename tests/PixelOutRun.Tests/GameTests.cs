@@ -262,6 +262,10 @@ public class GameTests
         Assert.True(plane.transform.position.y > Game.Car.y + 10f);
         Assert.True(Game.Until(() => plane.EngineSound != null, 3f));
         Assert.Equal(1, Game.Playing(14));
+        Assert.True(Game.Until(() => Game.Playing(15) > 0, 5f));
+        Assert.True(plane.transform.position.y < Game.Car.y);
+        Assert.Equal(Game.Car.x, plane.transform.position.x, 1);
+        Assert.True(Game.Until(() => Game.Playing(14) == 0, 10f));
     }
 
     [Fact]

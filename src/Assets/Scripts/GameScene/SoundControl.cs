@@ -88,7 +88,7 @@ public class SoundControl : MonoBehaviour
 			s.volume = from * (1f - Mathf.Clamp(pass / time, 0f, 1f));
 			yield return null;
 		}
-		StopAndRecycle(s);
+		s.Stop();
 	}
 
 	public Coroutine FadeOut(MonoBehaviour owner, AudioSource s, float time)

@@ -66,6 +66,7 @@ public class TitleControl : TPObject
 
 		Player car = PO.Player;
 		car.StopEngineSound();
+		car.StopTilt();
 		car.PrepareNewGame();
 		car.MoveTo(new Vector3(0f, 0f, car.GetRealPosZ()));
 		car.SprRotateTo(0f);

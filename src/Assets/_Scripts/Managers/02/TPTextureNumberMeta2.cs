@@ -4,6 +4,7 @@ using UnityEngine;
 public class TPTextureNumberMeta2 : TPObjectSuper
 {
     List<TPSpriteCell2> cells = new List<TPSpriteCell2>();
+    Color cellColor = new Color(0.5f, 0.5f, 0.5f, 0.5f);
 
     public bool bTextShown { get; private set; }
 
@@ -44,6 +45,7 @@ public class TPTextureNumberMeta2 : TPObjectSuper
             cell.Align = TPAlign.X_LEFT;
             cell.Rotation = Quaternion.identity;
             cell.Scale = Vector3.one;
+            cell.color = cellColor;
             cell.Pos = new Vector3(x, 0f, 0f);
             x += GetCellWidth(cell);
             cells.Add(cell);
@@ -54,6 +56,7 @@ public class TPTextureNumberMeta2 : TPObjectSuper
 
     public override void SetSpriteColor(Color c)
     {
+        cellColor = c;
         for (int i = 0; i < cells.Count; i++)
         {
             cells[i].color = c;
