@@ -297,12 +297,13 @@ public class FrameworkRuleTests : TestScene
     {
         TPPlane2 plane = new GameObject("plane").AddComponent<TPPlane2>();
         plane.SpriteDataIndex = 2;
+        plane.transform.position = new Vector3(2f, 1f, 0f);
         FwSprites m = FwSprites.Build();
         Host.RunFrames(3);
-        plane.transform.position = new Vector3(1f, 1f, 0f);
+        plane.transform.position = new Vector3(3f, 1f, 0f);
         plane.SetColor(new Color(1f, 0f, 0f, 1f));
         Host.RunFrames(1);
-        Near(new Vector3(0.5f, 0.5f, 0f), m.Mesh.vertices[0]);
+        Near(new Vector3(2.5f, 0.5f, 0f), m.Mesh.vertices[0]);
         Near(new Color(1f, 0f, 0f, 1f), m.Mesh.colors[0]);
         Near(new Vector2(0.2f, 0f), m.Mesh.uv[0]);
     }
@@ -471,7 +472,9 @@ public class FrameworkRuleTests : TestScene
     [Fact]
     public void ChildMenuTakesTheFocusAndGivesItBack()
     {
-        TPMenuBase parent = Menu(true);
+        List<string> log = new List<string>();
+        TPMenuBase root = Menu(true, Button(0.25f, "A", log));
+        TPMenuBase parent = Make<TPMenuBase>("parent", m => m.parentMenu = root);
         GameObject childGo = new GameObject("child");
         childGo.SetActive(false);
         TPMenuBase child = childGo.AddComponent<TPMenuBase>();
@@ -484,6 +487,13 @@ public class FrameworkRuleTests : TestScene
         childGo.SetActive(false);
         Assert.Same(parent, TPMenuBase.FocusMenu);
         Assert.True(parent.gameObject.activeSelf);
+        parent.gameObject.SetActive(false);
+        Assert.Same(root, TPMenuBase.FocusMenu);
+        Touch(new Vector2(240f, 320f));
+        Host.RunFrames(1);
+        Touch();
+        Host.RunFrames(1);
+        Assert.Equal("Av A^ AT", string.Join(" ", log));
     }
 
     [Fact]
@@ -494,15 +504,25 @@ public class FrameworkRuleTests : TestScene
         TPSpriteButtonMeta button = Make<TPSpriteButtonMeta>("button", b => b.transform.position = new Vector3(3f, 0f, 0f), typeof(SpriteRenderer), typeof(BoxCollider2D));
         int taps = 0;
         button.TapFunctionCall = (b, on) => taps += on ? 1 : 0;
-        Make<TPSpriteMenuBase>("menu", m => m.Buttons = new TPSpriteButtonMeta[] { button });
-        foreach (float x in new float[] { 288f, 672f })
+        TPSpriteMenuBase menu = Make<TPSpriteMenuBase>("menu", m => m.Buttons = new TPSpriteButtonMeta[] { button });
+        void Tap(float x)
         {
             Touch(new Vector2(x, 320f));
             Host.RunFrames(2);
             Touch();
             Host.RunFrames(2);
         }
+        Tap(288f);
+        Tap(672f);
         Assert.Equal(1, taps);
+
+        TPSpriteMenuBase child = Make<TPSpriteMenuBase>("child", m => m.parentMenu = menu);
+        Tap(672f);
+        Assert.Equal(1, taps);
+        Make<TPSpriteMenuBase>("inner", m => { m.parentMenu = child; m.bDeactivateParent = true; }).gameObject.SetActive(false);
+        child.gameObject.SetActive(false);
+        Tap(672f);
+        Assert.Equal(2, taps);
     }
 
     [Fact]
@@ -627,6 +647,14 @@ public class FrameworkRuleTests : TestScene
         Near(new Vector3(-0.5f, 0.5f, 0f), v[1]);
         Near(new Vector3(4.5f, -0.5f, 0f), v[2]);
         Near(new Vector3(4.5f, 0.5f, 0f), v[3]);
+
+        TPObjectVault vault = new TPObjectVault();
+        vault.Recycle(laser);
+        Assert.Same(laser, vault.Reuse(d => null, null));
+        IEnumerator Back(TPCode t) { t.RotateTo(Vector3.up, -90f); yield break; }
+        laser.NewThread(Back);
+        Host.RunFrames(1);
+        Near(new Vector3(-4.5f, -0.5f, 0f), laser.GetComponent<MeshFilter>().mesh.vertices[3]);
     }
 
     static T Burst<T>(string name, Transform parent, bool loop) where T : Component

@@ -67,7 +67,6 @@ public class TPLaser : TPObjectSuper
 		{
 			this.CameraData.AbortUpdate(base.gameObject);
 		}
-		this.Vertices = null;
 	}
 	public void UpdateMaterialAndUV()
 	{

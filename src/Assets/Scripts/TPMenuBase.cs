@@ -46,7 +46,7 @@ public class TPMenuBase : TPObjectSuper
 		{
 			this.Awake();
 		}
-		if (!this.bForeverFocus)
+		if (!this.bForeverFocus && TPMenuBase.FocusMenu != this)
 		{
 			this.lastFocus = TPMenuBase.FocusMenu;
 			TPMenuBase.FocusMenu = this;

@@ -81,7 +81,7 @@ public class TPSpriteMenuBase : TPSpriteMeta
 		}
 		
 		// 設定成整個input control
-		if (!bForeverFocus)
+		if (!bForeverFocus && FocusMenu != this)
 		{
 			lastFocus = FocusMenu;
 			FocusMenu = this;
@@ -195,7 +195,7 @@ public class TPSpriteMenuBase : TPSpriteMeta
 	
 	void LateUpdate()
 	{
-		if (TPBase.TouchControl == null)
+		if (bChildMenuOpened || TPBase.TouchControl == null || (FocusMenu != this && !bForeverFocus))
 		{
 			return;
 		}

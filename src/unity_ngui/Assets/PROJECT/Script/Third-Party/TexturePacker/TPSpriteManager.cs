@@ -388,6 +388,7 @@ public class TPSpriteManager2 : MonoBehaviour
 		cell.fromData = data;
 
 		cell.clientTransform = client;
+		cell.Pos = Vector3.zero;
 
 		cell.color = InitColor;
 		cell.bVisible = true;
