@@ -51,26 +51,20 @@ namespace UnityEngine
 
     public sealed class GUIStyle
     {
-        readonly string styleName;
-
         public Font font { get; set; }
         public int fontSize { get; set; }
 
         public GUIStyle(GUIStyle other)
         {
-            styleName = other.styleName;
-            font = other.font;
-            fontSize = other.fontSize;
         }
 
-        GUIStyle(string name)
+        GUIStyle()
         {
-            styleName = name;
         }
 
         public static implicit operator GUIStyle(string name)
         {
-            return new GUIStyle(name);
+            return new GUIStyle();
         }
     }
 

@@ -58,7 +58,6 @@ namespace UnityEngine
             Input.Reset();
             Screen.Reset();
             SystemInfo.supportsGyroscope = false;
-            Application.targetFrameRate = -1;
         }
     }
 
@@ -132,10 +131,5 @@ namespace UnityEngine
     public static class Application
     {
         public static int targetFrameRate { get; set; }
-
-        static Application()
-        {
-            targetFrameRate = -1;
-        }
     }
 }

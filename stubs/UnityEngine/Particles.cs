@@ -9,7 +9,6 @@ namespace UnityEngine
         public struct Particle
         {
             public Vector3 position { get; set; }
-            public Vector3 velocity { get; set; }
             public float startLifetime { get; set; }
             public float lifetime { get; set; }
             public Color32 color { get; set; }
@@ -25,8 +24,6 @@ namespace UnityEngine
         public bool loop { get; set; }
         public float duration { get; set; }
         public float startLifetime { get; set; }
-        public float startSize { get; set; }
-        public Color startColor { get; set; }
         public float emissionRate { get; set; }
         public bool playOnAwake { get; set; }
 
@@ -35,13 +32,10 @@ namespace UnityEngine
             loop = true;
             duration = 5f;
             startLifetime = 5f;
-            startSize = 1f;
-            startColor = Color.white;
             emissionRate = 10f;
             playOnAwake = true;
         }
 
-        public bool isPlaying { get { return playing; } }
         public int particleCount { get { return particles.Count; } }
 
         public void Play()
@@ -79,11 +73,7 @@ namespace UnityEngine
         public void Emit(int count)
         {
             Particle p = new Particle();
-            p.position = transform.position;
-            p.startLifetime = startLifetime;
             p.lifetime = startLifetime;
-            p.color = startColor;
-            p.size = startSize;
             for (int i = 0; i < count; i++)
                 particles.Add(p);
         }
@@ -123,7 +113,6 @@ namespace UnityEngine
                     particles.RemoveAt(i);
                     continue;
                 }
-                p.position += p.velocity * dt;
                 particles[i] = p;
             }
             if (!playing)
@@ -157,8 +146,6 @@ namespace UnityEngine
             loop = s.loop;
             duration = s.duration;
             startLifetime = s.startLifetime;
-            startSize = s.startSize;
-            startColor = s.startColor;
             emissionRate = s.emissionRate;
             playOnAwake = s.playOnAwake;
         }

@@ -4,17 +4,11 @@ namespace UnityEngine
 {
     public static class Random
     {
-        static int _seed = System.Environment.TickCount;
-        static System.Random _random = new System.Random(_seed);
+        static System.Random _random = new System.Random();
 
         public static int seed
         {
-            get { return _seed; }
-            set
-            {
-                _seed = value;
-                _random = new System.Random(value);
-            }
+            set { _random = new System.Random(value); }
         }
 
         public static float value { get { return (float)_random.NextDouble(); } }

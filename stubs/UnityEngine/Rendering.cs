@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine: renderers, meshes, materials and textures; nothing is drawn, they keep their data.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -18,9 +17,6 @@ namespace UnityEngine
         public Renderer()
         {
             enabled = true;
-            castShadows = true;
-            receiveShadows = true;
-            sortingLayerName = "Default";
         }
 
         public Material sharedMaterial
@@ -37,7 +33,6 @@ namespace UnityEngine
 
         public Material[] materials
         {
-            get { Instance(); return (Material[])shared.Clone(); }
             set { shared = (Material[])value.Clone(); instanced = false; }
         }
 
@@ -61,9 +56,6 @@ namespace UnityEngine
             Renderer s = (Renderer)source;
             shared = (Material[])s.shared.Clone();
             enabled = s.enabled;
-            castShadows = s.castShadows;
-            receiveShadows = s.receiveShadows;
-            sortingLayerName = s.sortingLayerName;
             sortingOrder = s.sortingOrder;
         }
     }
@@ -124,8 +116,6 @@ namespace UnityEngine
         Color[] _colors = new Color[0];
         Vector2[] _uv = new Vector2[0];
         List<int[]> subMeshes = new List<int[]>();
-        internal Vector3 boundsMin;
-        internal Vector3 boundsMax;
 
         public Mesh()
         {
@@ -139,8 +129,6 @@ namespace UnityEngine
             _colors = source._colors;
             _uv = source._uv;
             subMeshes = new List<int[]>(source.subMeshes);
-            boundsMin = source.boundsMin;
-            boundsMax = source.boundsMax;
         }
 
         public Vector3[] vertices
@@ -201,35 +189,21 @@ namespace UnityEngine
             _uv = new Vector2[0];
             for (int i = 0; i < subMeshes.Count; i++)
                 subMeshes[i] = new int[0];
-            boundsMin = boundsMax = Vector3.zero;
         }
 
         public void RecalculateBounds()
         {
-            if (_vertices.Length == 0)
-            {
-                boundsMin = boundsMax = Vector3.zero;
-                return;
-            }
-            boundsMin = boundsMax = _vertices[0];
-            foreach (Vector3 v in _vertices)
-            {
-                boundsMin = new Vector3(Math.Min(boundsMin.x, v.x), Math.Min(boundsMin.y, v.y), Math.Min(boundsMin.z, v.z));
-                boundsMax = new Vector3(Math.Max(boundsMax.x, v.x), Math.Max(boundsMax.y, v.y), Math.Max(boundsMax.z, v.z));
-            }
         }
     }
 
     public class Material : Object
     {
-        readonly Shader shader;
         readonly Dictionary<string, float> floats;
 
         public Color color { get; set; }
 
         public Material(Shader shader)
         {
-            this.shader = shader;
             floats = new Dictionary<string, float>();
             color = Color.white;
         }
@@ -237,7 +211,6 @@ namespace UnityEngine
         public Material(Material source)
         {
             name = source.name;
-            shader = source.shader;
             floats = new Dictionary<string, float>(source.floats);
             color = source.color;
         }
@@ -285,35 +258,18 @@ namespace UnityEngine
 
     public sealed class Texture2D : Texture
     {
-        readonly Color[] pixels;
-        internal Color[] applied;
-
         public Texture2D(int width, int height, TextureFormat format, bool mipmap)
         {
             this.width = width;
             this.height = height;
-            pixels = new Color[width * height];
-            applied = new Color[width * height];
         }
 
         public void ReadPixels(Rect source, int destX, int destY)
         {
-            Color screen = new Color(0f, 0f, 0f, 1f);
-            for (int y = 0; y < (int)source.height; y++)
-            {
-                for (int x = 0; x < (int)source.width; x++)
-                {
-                    int sx = (int)source.x + x, sy = (int)source.y + y, dx = destX + x, dy = destY + y;
-                    if (sx < 0 || sy < 0 || sx >= Screen.width || sy >= Screen.height || dx >= width || dy >= height)
-                        continue;
-                    pixels[dy * width + dx] = screen;
-                }
-            }
         }
 
         public void Apply()
         {
-            Array.Copy(pixels, applied, pixels.Length);
         }
     }
 

@@ -68,8 +68,7 @@ public class TPObjectSuper : TPObjectThread
 
     public Coroutine NewThread(TPThread thread, ref TPCode t)
     {
-        t = NewThreadCode();
-        return StartCoroutine(thread(t));
+        return NewThread(thread, out t);
     }
 
     public void EndThreadAll()
