@@ -1233,10 +1233,10 @@ public class TPCode {
                     t2 = (TPMath.AccAccLenSec(acc, htime - fCodeTime + fTime) - TPMath.AccAccLenSec(acc, htime - fCodeTime)) / s;
                     Accessory.CurVar.Pos += Vector3.Lerp(Vector3.zero, graVec, t2);
                 }
-                Accessory.CurVar.Pos += Accessory.OldVar.Pos;
-                Accessory._UpdateVariablePos();
-                Accessory._UpdatePosition();
             }
+            Accessory.CurVar.Pos += Accessory.OldVar.Pos;
+            Accessory._UpdateVariablePos();
+            Accessory._UpdatePosition();
             yield return null;
         }
         Accessory._UpdateVariablePos();
@@ -1392,8 +1392,8 @@ public class TPCode {
                     graFix += Vector3.Lerp(Vector3.zero, graVec, t);
                 }
                 Accessory.CurVar.Pos += graFix;
-                Accessory._UpdatePosition();
             }
+            Accessory._UpdatePosition();
             yield return null;
         }
         Accessory._UpdateVariablePos();

@@ -110,6 +110,7 @@ public class TPTiltControl : MonoBehaviour
 		accurateXAngle = accurateVector.x * 90;
 		accurateYAngle = accurateVector.y * 90;
 		accurateZAngle = accurateVector.z * 90;
+		ReverseAngleAndCalibrate();
 	}
 
 	// Update is called once per frame

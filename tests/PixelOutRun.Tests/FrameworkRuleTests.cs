@@ -32,6 +32,8 @@ public class FrameworkRuleTests : TestScene
     [InlineData("GoAcc", -1)]
     [InlineData("GoDec", 1)]
     [InlineData("MoveToGravity", 0)]
+    [InlineData("MoveToFlat", 0)]
+    [InlineData("MoveGravity", 0)]
     public void MovesEndExactlyOnTargetWithTheirEasing(string kind, int ease)
     {
         TPObject o = Obj();
@@ -51,6 +53,8 @@ public class FrameworkRuleTests : TestScene
                 case "Go": yield return t.Go(4f, 1f); break;
                 case "GoAcc": yield return t.GoAcc(4f, 1f); break;
                 case "GoDec": yield return t.GoDec(4f, 1f); break;
+                case "MoveToFlat": yield return t.MoveToGravity(to, Vector3.zero, 1f); break;
+                case "MoveGravity": yield return t.MoveGravity(by, Vector3.zero, 1f); break;
                 default: yield return t.MoveToGravity(to, new Vector3(0f, 2f, 0f), 1f); break;
             }
         }
@@ -290,6 +294,10 @@ public class FrameworkRuleTests : TestScene
         Assert.Equal(96, r.GetSize());
         Assert.True(r.Push(70));
         Assert.False(r.Push(70));
+        TPResource2 sized = new TPResource2();
+        sized.SetSize(64);
+        Assert.Equal(new int[] { 0, 1 }, new int[] { sized.Pop(), sized.Pop() });
+        Assert.Equal(64, sized.GetSize());
     }
 
     [Fact]
@@ -606,6 +614,7 @@ public class FrameworkRuleTests : TestScene
         Input.gyro.gravity = new Vector3(0.5f, 0f, -0.5f);
         Host.RunFrames(1);
         Assert.Equal(45f, gyro.accurateXAngle, 2);
+        Assert.Equal(45f, gyro.calibrateXAngle, 2);
     }
 
     [Theory]

@@ -97,7 +97,10 @@ public class TPMenuBase : TPObjectSuper
 		for (int i = 0; i < this.Buttons.Length; i++)
 		{
 			TPTextureButtonMeta tPTextureButtonMeta = this.Buttons[i];
-			tPTextureButtonMeta.Awake();
+			if (tPTextureButtonMeta)
+			{
+				tPTextureButtonMeta.Awake();
+			}
 		}
 	}
 	public void ResetAllButtonRange()

@@ -22,7 +22,7 @@ public class TPParticleMultiple : MonoBehaviour
 		{
 			for (int i = 0; i < this.thisParticles.Length; i++)
 			{
-				if (this.thisParticles[i].IsAlive())
+				if (this.thisParticles[i] && this.thisParticles[i].IsAlive())
 				{
 					return;
 				}

@@ -37,12 +37,11 @@ public class TPSpriteButtonMeta : TPSpriteMeta
 	{
 		bPressed = false;
 		
-		if (ActiveCall == null)
+		if (ActiveCall != null)
 		{
-			return;
+			ActiveCall(this, false);
 		}
 		
-		ActiveCall(this, false);	
 		EndCoThreadAll();
 	}
 	

@@ -68,7 +68,10 @@ public class TPSpriteMenuBase : TPSpriteMeta
 		
 		foreach (TPSpriteButtonMeta button in Buttons)
 		{
-			button.Awake();
+			if (button != null)
+			{
+				button.Awake();
+			}
 		}
 	}
 	

@@ -17,6 +17,7 @@ public class SoundControl : MonoBehaviour
 
 	List<AudioSource> freeSources = new List<AudioSource>();
 	List<AudioSource> oneShots = new List<AudioSource>();
+	List<AudioSource> fading = new List<AudioSource>();
 
 	void Awake()
 	{
@@ -66,6 +67,7 @@ public class SoundControl : MonoBehaviour
 		if(s == null || freeSources.Contains(s))
 			return;
 		oneShots.Remove(s);
+		fading.Remove(s);
 		s.Stop();
 		s.clip = null;
 		freeSources.Add(s);
@@ -82,13 +84,15 @@ public class SoundControl : MonoBehaviour
 			yield break;
 		float from = s.volume;
 		float pass = 0f;
-		while(pass < time && s.isPlaying)
+		fading.Add(s);
+		while(pass < time && s.isPlaying && fading.Contains(s))
 		{
 			pass += Time.deltaTime;
 			s.volume = from * (1f - Mathf.Clamp(pass / time, 0f, 1f));
 			yield return null;
 		}
-		s.Stop();
+		if(fading.Remove(s))
+			s.Stop();
 	}
 
 	public Coroutine FadeOut(MonoBehaviour owner, AudioSource s, float time)

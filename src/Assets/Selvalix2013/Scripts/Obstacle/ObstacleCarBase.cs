@@ -196,7 +196,7 @@ public class ObstacleCarBase : CriticalObstacle
     {
         thisRigidbody2D.velocity =  customSpeed * GetRealUp();
         EngineSound = TPBase.SoundObject.PlayOneVolume(9,0.8f,true);
-        EngineSoundPitch(StartSpeed);
+        EngineSoundPitch(customSpeed);
         Trails.StartTireSoundThread();
     }
 

@@ -33,7 +33,8 @@ public class LifeBar : TPObject
             }
 	        else
 	        {
-                EndThreadAll();
+                if (Bar != null)
+                    Bar.EndThreadAll();
 	            Refresh();
             }
         }

@@ -35,8 +35,7 @@ public class TPTextureButtonMeta : TPTextureMeta
     void OnDisable()
     {
         bPressed = false;
-        if (ActiveCall == null) { return; }
-        ActiveCall(this, false);
+        if (ActiveCall != null) { ActiveCall(this, false); }
         EndCoThreadAll();
     }
 

@@ -48,9 +48,9 @@ public class TPPlane2 : TPObjectSuper
     {
         yield return null;
 
-        if (TPBase2.SpriteManager2 == null)
+        while (TPBase2.SpriteManager2 == null)
         {
-            yield break;
+            yield return null;
         }
 
         AwakeSetting();

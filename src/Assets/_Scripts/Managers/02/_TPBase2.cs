@@ -246,7 +246,8 @@ public class TPResource2
         }
         else
         {
-            NewArray(Count + 1);
+            if (Count >= Size)
+                NewArray(Count + 1);
             FirstChipOff = Count;
 
             idx = BSFBTR(ref Buffer[FirstChipOff]) + (FirstChipOff * 32);

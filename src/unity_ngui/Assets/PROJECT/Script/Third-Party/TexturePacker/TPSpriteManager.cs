@@ -288,16 +288,16 @@ public class TPSpriteManager2 : MonoBehaviour
 			TPBase2.SpriteManager2 = null;
 		}
 
+		usedMaterial = new ArrayList();
+		spriteData = new ArrayList();
+		usedMaterialData = new ArrayList();
+
+		usedSpriteCells = new ArrayList();
+		AnimSets = new Hashtable();
+
+		freeCellResource = new TPResource2();
+
 		if(materials!=null && materials.Length>0){
-			usedMaterial = new ArrayList();
-			spriteData = new ArrayList();
-			usedMaterialData = new ArrayList();
-
-			usedSpriteCells = new ArrayList();
-			AnimSets = new Hashtable();
-
-			freeCellResource = new TPResource2();
-
 			MaterialDatas = new MaterialData[materials.Length];
 			for(int i=0;i<materials.Length;i++){
 				MaterialDatas[i] = new MaterialData();
@@ -582,6 +582,7 @@ public class TPSpriteManager2 : MonoBehaviour
 				if(bKeepMaterials){
 					if(md.GetResourceCount()<=0){
 						RemoveUsedMaterial(md.materialsIdx);
+						i --;
 					}
 				}
 				
@@ -694,7 +695,7 @@ public class TPSpriteManager2 : MonoBehaviour
 	public TPSpriteAnimSet GetAnimSet(int idx){
 		TPSpriteAnimSet anim = null;
 
-		if(idx>=0 && idx<AnimSetsArray.Length){
+		if(AnimSetsArray!=null && idx>=0 && idx<AnimSetsArray.Length){
 			anim = AnimSetsArray[idx];
 		}
 
