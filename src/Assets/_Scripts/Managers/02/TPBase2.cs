@@ -1,6 +1,0 @@
-using UnityEngine;
-
-public static class TPBase2
-{
-    public static TPSpriteManager2 SpriteManager2;
-}
