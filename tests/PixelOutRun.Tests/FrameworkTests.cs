@@ -15,7 +15,7 @@ public class FwPooled : TPObject
 public class FrameworkTests : TestScene
 {
     [Fact]
-    public void F1_ThreadTweensMoveScaleColourAndTurn()
+    public void ThreadTweensMoveScaleColourAndTurn()
     {
         TPObject o = Obj();
         bool done = false;
@@ -39,7 +39,7 @@ public class FrameworkTests : TestScene
     }
 
     [Fact]
-    public void F2_VaultGivesBackRecycledObject()
+    public void VaultGivesBackRecycledObject()
     {
         TPObjectVault vault = new TPObjectVault();
         int made = 0;
@@ -61,7 +61,7 @@ public class FrameworkTests : TestScene
     }
 
     [Fact]
-    public void F3_SpriteCellsShareOneMeshAndFollowTheirClient()
+    public void SpriteCellsShareOneMeshAndFollowTheirClient()
     {
         FwSprites m = FwSprites.Build();
         Transform client = new GameObject("client").transform;
@@ -83,7 +83,7 @@ public class FrameworkTests : TestScene
     }
 
     [Fact]
-    public void F4_NumbersCountUpOnSpriteDigitsAndOnGUIText()
+    public void NumbersCountUpOnSpriteDigitsAndOnGUIText()
     {
         FwSprites m = FwSprites.Build();
         TPDelayTextureNumber2 digits = new GameObject("digits").AddComponent<TPDelayTextureNumber2>();
@@ -104,7 +104,7 @@ public class FrameworkTests : TestScene
     }
 
     [Fact]
-    public void F5_BarIsSizedFromDesignPixelsAndFilledFromValue()
+    public void BarIsSizedFromDesignPixelsAndFilledFromValue()
     {
         FitScreen(1920, 1280, false);
         TPTextureBar bar = Bar<TPTextureBar>();
@@ -114,7 +114,7 @@ public class FrameworkTests : TestScene
     }
 
     [Fact]
-    public void F6_MenuButtonTapFiresOnRelease()
+    public void MenuButtonTapFiresOnRelease()
     {
         List<string> log = new List<string>();
         Menu(true, Button(0.5f, "A", log));
@@ -127,7 +127,7 @@ public class FrameworkTests : TestScene
     }
 
     [Fact]
-    public void F7_BillboardSpriteFacesTheCamera()
+    public void BillboardSpriteFacesTheCamera()
     {
         Camera cam = MainCamera();
         cam.transform.rotation = Quaternion.Euler(30f, 40f, 0f);
@@ -140,7 +140,7 @@ public class FrameworkTests : TestScene
     }
 
     [Fact]
-    public void F8_ParticleObjectDiesWhenItsParticlesEnd()
+    public void ParticleObjectDiesWhenItsParticlesEnd()
     {
         TPParticle p = Make<TPParticle>("spark", null, typeof(ParticleSystem));
         p.thisParticle.loop = false;
@@ -154,7 +154,7 @@ public class FrameworkTests : TestScene
     }
 
     [Fact]
-    public void F9_DesignPixelsScaleToTheScreenAndCameraFitsIt()
+    public void DesignPixelsScaleToTheScreenAndCameraFitsIt()
     {
         FitScreen(1920, 1280, false);
         Assert.Equal(new Rect(20f, 40f, 200f, 100f), TPScreenBase.Rect(10f, 20f, 100f, 50f));
@@ -167,7 +167,7 @@ public class FrameworkTests : TestScene
     }
 
     [Fact]
-    public void F10_DataHelpers()
+    public void DataHelpers()
     {
         TPLinkList list = new TPLinkList();
         list.Comparer = (a, b) => (int)a.NodeId - (int)b.NodeId;
@@ -187,7 +187,7 @@ public class FrameworkTests : TestScene
     }
 
     [Fact]
-    public void F11_StoreIconPulsesAndWaitingPanelLaunches()
+    public void StoreIconPulsesAndWaitingPanelLaunches()
     {
         IAPStoreIcon icon = Make<IAPStoreIcon>("icon", null, typeof(SpriteRenderer));
         Host.RunFrames(32);

@@ -79,7 +79,7 @@ static class Game
 public class GameTests
 {
     [Fact]
-    public void G1_TitleIdlesAtStartLine()
+    public void TitleIdlesAtStartLine()
     {
         Game.Build(1);
         Scene.Wait(2f);
@@ -93,7 +93,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G2_NewRunFeedsRoadAndFollowsCar()
+    public void NewRunFeedsRoadAndFollowsCar()
     {
         Game.Start(1);
         Scene.Wait(2f);
@@ -109,7 +109,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G3_SpeedCapsAndHardTurnsEmitTrails()
+    public void SpeedCapsAndHardTurnsEmitTrails()
     {
         Game.Start(1);
         Scene.Wait(0.2f);
@@ -133,7 +133,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G4_TiltSteersPastGridLine()
+    public void TiltSteersPastGridLine()
     {
         Game.Start(1);
         Scene.Wait(0.8f);
@@ -151,7 +151,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G5_TouchHalvesSteer()
+    public void TouchHalvesSteer()
     {
         Game.Start(1);
         Scene.Wait(0.8f);
@@ -167,7 +167,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G6_ObstaclesAheadScoreWhenPassedAndComeBack()
+    public void ObstaclesAheadScoreWhenPassedAndComeBack()
     {
         Game.Start(5);
         Assert.True(Game.Until(() => Game.Live<Obstacle>().Count > 0, 2f));
@@ -185,7 +185,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G7_PoliceChasesWithSirenThatStops()
+    public void PoliceChasesWithSirenThatStops()
     {
         Game.Start(5);
         Assert.True(Game.Until(() => Game.First<PoliceCar>(OBSTACLE_TYPE.DODGE_POLICE) != null, 2f));
@@ -205,7 +205,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G8_HittingLightObstacleScoresAddsRageAndCracks()
+    public void HittingLightObstacleScoresAddsRageAndCracks()
     {
         Game.Start(1);
         Assert.True(Game.Until(() => PO.Title.Score > 0, 4f));
@@ -226,7 +226,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G9_CrashEndsRunAndKeepsBestScore()
+    public void CrashEndsRunAndKeepsBestScore()
     {
         Game.Start(2);
         Assert.True(Game.Until(() => PO.Player.bDie, 4f));
@@ -246,7 +246,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G10_ScoreEventBringsAirFighter()
+    public void ScoreEventBringsAirFighter()
     {
         Game.Build(5);
         PO.CurrentScoreVault.TotalScore = GameCameraHolderControl.AIR_FIGHTER_MOD - 1;
@@ -269,7 +269,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G11_FullRageReleasesLaserBladeForTwentySeconds()
+    public void FullRageReleasesLaserBladeForTwentySeconds()
     {
         Game.Build(13);
         PO.Title.RageBar.Rage = PO.Title.RageBar.RageTotal;
@@ -299,7 +299,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G12_BoardsAndGridLineRetireBehindHolderShadowFollows()
+    public void BoardsAndGridLineRetireBehindHolderShadowFollows()
     {
         Game.Start(1);
         Transform shadow = PO.Player.GetComponentsInChildren<Shadow>()[0].transform;

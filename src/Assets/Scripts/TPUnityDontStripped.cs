@@ -1,5 +1,5 @@
 using UnityEngine;
 
-internal class TPUnity_DON
+internal class TPUnityDontStripped
 {
 }

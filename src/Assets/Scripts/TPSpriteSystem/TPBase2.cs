@@ -1,6 +1,11 @@
 using System.Collections;
 using UnityEngine;
 
+public static class TPBase2
+{
+    public static TPSpriteManager2 SpriteManager2;
+}
+
 public class TPResource2
 {
     protected int Size;
