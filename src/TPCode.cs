@@ -2028,21 +2028,20 @@ public class TPCode {
         }
         Vector3 dir = Tgt - Accessory._GetRealPos();
         dir.z = 0.0f;
-        float angle2 = TPMath.GetAngle2D(dir.x, dir.y);
-        float angle3 = zAngle - AngleDelta;
-        angle2 -= angle3;
-        TPMath.TrimAngle(ref angle2);
-        if (angle2 >= 0.0f) {
-            if (angle2 > AngleLimit) {
-                angle2 = AngleLimit;
+        float delta = TPMath.GetAngle2D(dir.x, dir.y);
+        delta -= zAngle - AngleDelta;
+        TPMath.TrimAngle(ref delta);
+        if (delta >= 0.0f) {
+            if (delta > AngleLimit) {
+                delta = AngleLimit;
             }
         } else {
             AngleLimit = -AngleLimit;
-            if (angle2 < AngleLimit) {
-                angle2 = AngleLimit;
+            if (delta < AngleLimit) {
+                delta = AngleLimit;
             }
         }
-        zAngle += angle2;
+        zAngle += delta;
     }
     private IEnumerator inRotateSelfUp(float angle, float time) {
         while (bExecute) {

@@ -47,7 +47,7 @@ public class Player : CarBase {
 	IEnumerator Thread_ToDie(TPCode t)
 	{
 		Trails.bEmit = true;
-		yield return t.Idle(xSpeedMul);
+		yield return t.Idle(0.4f);
 		
 		if(TPBase.bIsIOS6Plus)
 		{
@@ -291,9 +291,9 @@ public class Player : CarBase {
 		}
 	}
 
-	bool TouchCallback(Touch obj)
+	bool TouchCallback(Touch touch)
 	{
-		CalculateTouchAngle(obj.position);
+		CalculateTouchAngle(touch.position);
 		return true;
 	}
 

@@ -23,10 +23,10 @@ public class TPMenuBase : TPObjectSuper
 		}
 		for (int i = 0; i < this.Buttons.Length; i++)
 		{
-			TPTextureButtonMeta tPTextureButtonMeta = this.Buttons[i];
-			if (tPTextureButtonMeta && tPTextureButtonMeta.activeInHierarchy)
+			TPTextureButtonMeta button = this.Buttons[i];
+			if (button && button.activeInHierarchy)
 			{
-				this.IsButtonDown(tPTextureButtonMeta, touchPos, bTouch);
+				this.IsButtonDown(button, touchPos, bTouch);
 			}
 		}
 	}
@@ -96,10 +96,10 @@ public class TPMenuBase : TPObjectSuper
 		}
 		for (int i = 0; i < this.Buttons.Length; i++)
 		{
-			TPTextureButtonMeta tPTextureButtonMeta = this.Buttons[i];
-			if (tPTextureButtonMeta)
+			TPTextureButtonMeta button = this.Buttons[i];
+			if (button)
 			{
-				tPTextureButtonMeta.Awake();
+				button.Awake();
 			}
 		}
 	}
@@ -111,10 +111,10 @@ public class TPMenuBase : TPObjectSuper
 		}
 		for (int i = 0; i < this.Buttons.Length; i++)
 		{
-			TPTextureButtonMeta tPTextureButtonMeta = this.Buttons[i];
-			if (tPTextureButtonMeta)
+			TPTextureButtonMeta button = this.Buttons[i];
+			if (button)
 			{
-				tPTextureButtonMeta.ResetButtonRange();
+				button.ResetButtonRange();
 			}
 		}
 	}
@@ -138,21 +138,21 @@ public class TPMenuBase : TPObjectSuper
 			{
 				return false;
 			}
-			bool flag = button.IsButtonDown(check, bTouch);
-			if (flag)
+			bool bDown = button.IsButtonDown(check, bTouch);
+			if (bDown)
 			{
 				this.bButtonPressed = true;
 			}
-			return flag;
+			return bDown;
 		}
 		else
 		{
-			bool flag2 = button.IsButtonDown(check, bTouch);
-			if (flag2)
+			bool bDown = button.IsButtonDown(check, bTouch);
+			if (bDown)
 			{
 				this.bButtonPressed = true;
 			}
-			return flag2;
+			return bDown;
 		}
 	}
 	public bool GotTouch(object t, Vector2 pos, bool bTouch)

@@ -27,11 +27,11 @@ public class TPObjectVault
 		}
 		foreach (DictionaryEntry entry in Manager)
 		{
-			TPObjectVault tPObjectVault = (TPObjectVault)entry.Value;
-			if (tPObjectVault != null)
+			TPObjectVault vault = (TPObjectVault)entry.Value;
+			if (vault != null)
 			{
-				tPObjectVault.bRegistered = false;
-				tPObjectVault.ClearAll();
+				vault.bRegistered = false;
+				vault.ClearAll();
 			}
 		}
 		Manager.Clear();
@@ -44,10 +44,10 @@ public class TPObjectVault
 		}
 		foreach (DictionaryEntry entry in Manager)
 		{
-			TPObjectVault tPObjectVault = (TPObjectVault)entry.Value;
-			if (tPObjectVault != null)
+			TPObjectVault vault = (TPObjectVault)entry.Value;
+			if (vault != null)
 			{
-				tPObjectVault.ClearAll();
+				vault.ClearAll();
 			}
 		}
 	}
@@ -75,13 +75,13 @@ public class TPObjectVault
 		object obj = this.vault.Peek();
 		if (obj is TPObjectSuper)
 		{
-			foreach (TPObjectSuper tPObjectSuper in this.vault)
+			foreach (TPObjectSuper tpObject in this.vault)
 			{
 				try
 				{
-					if (tPObjectSuper)
+					if (tpObject)
 					{
-						UnityEngine.Object.Destroy(tPObjectSuper.gameObject);
+						UnityEngine.Object.Destroy(tpObject.gameObject);
 					}
 				}
 				catch
@@ -128,11 +128,11 @@ public class TPObjectVault
 		this.ConfirmRegister();
 		if (this.vault.Count > 0)
 		{
-			TPObjectSuper tPObjectSuper = (TPObjectSuper)this.vault.Pop();
-			tPObjectSuper.bRecycled = false;
-			tPObjectSuper.Active(true);
-			tPObjectSuper.ReuseReset(data);
-			return tPObjectSuper;
+			TPObjectSuper tpObject = (TPObjectSuper)this.vault.Pop();
+			tpObject.bRecycled = false;
+			tpObject.Active(true);
+			tpObject.ReuseReset(data);
+			return tpObject;
 		}
 		return NewObject(data);
 	}

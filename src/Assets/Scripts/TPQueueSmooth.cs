@@ -98,16 +98,16 @@ public class TPQueueSmooth
 	}
 	public void QueueSmoothFix(ref float newVal, float timePass)
 	{
-		float num = newVal - this.lastFixVal;
-		float num2 = Mathf.Abs(num);
-		if (num2 >= this.valDeltaDiscreet)
+		float delta = newVal - this.lastFixVal;
+		float absDelta = Mathf.Abs(delta);
+		if (absDelta >= this.valDeltaDiscreet)
 		{
 			newVal = (newVal + this.lastFixVal) * 0.5f;
 		}
-		else if (num2 > 0f)
+		else if (absDelta > 0f)
 		{
-			num /= Mathf.Pow(2f, this.valDeltaDiscreet / num2);
-			newVal = this.lastFixVal + num;
+			delta /= Mathf.Pow(2f, this.valDeltaDiscreet / absDelta);
+			newVal = this.lastFixVal + delta;
 		}
 		else
 		{
@@ -117,16 +117,16 @@ public class TPQueueSmooth
 	}
 	public void QueueSmoothFix(ref float newVal, float timePass, float valMinClamp, float valMaxClamp)
 	{
-		float num = newVal - this.lastFixVal;
-		float num2 = Mathf.Abs(num);
-		if (num2 >= this.valDeltaDiscreet)
+		float delta = newVal - this.lastFixVal;
+		float absDelta = Mathf.Abs(delta);
+		if (absDelta >= this.valDeltaDiscreet)
 		{
 			newVal = Mathf.Clamp((newVal + this.lastFixVal) * 0.5f, valMinClamp, valMaxClamp);
 		}
-		else if (num2 > 0f)
+		else if (absDelta > 0f)
 		{
-			num = Mathf.Clamp(num / Mathf.Pow(2f, this.valDeltaDiscreet / num2), -this.valDeltaDiscreet, this.valDeltaDiscreet);
-			newVal = Mathf.Clamp(this.lastFixVal + num, valMinClamp, valMaxClamp);
+			delta = Mathf.Clamp(delta / Mathf.Pow(2f, this.valDeltaDiscreet / absDelta), -this.valDeltaDiscreet, this.valDeltaDiscreet);
+			newVal = Mathf.Clamp(this.lastFixVal + delta, valMinClamp, valMaxClamp);
 		}
 		else
 		{

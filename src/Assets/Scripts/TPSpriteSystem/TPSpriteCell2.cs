@@ -97,139 +97,139 @@ public class TPSpriteCell2
         {
             return;
         }
-        int num = this.curAnim.Frames.Length;
-        int num2 = num - 1;
-        int num3 = 0;
-        bool flag = false;
-        int num4;
+        int frameCount = this.curAnim.Frames.Length;
+        int lastFrame = frameCount - 1;
+        int loopTime = 0;
+        bool bComplete = false;
+        int nextFrame;
         if (this.curAnimPlayState == TPSpriteAnimMode2.NORMAL)
         {
-            num4 = this.frameIndex + count;
+            nextFrame = this.frameIndex + count;
             if ((this.curAnimPlayMode & TPSpriteAnimMode2.LOOP) == TPSpriteAnimMode2.NONE)
             {
-                if (num4 >= num)
+                if (nextFrame >= frameCount)
                 {
                     if ((this.curAnimPlayMode & TPSpriteAnimMode2.PINGPONG) == TPSpriteAnimMode2.PINGPONG)
                     {
-                        num4 -= num2;
-                        if (num4 >= 0 && num4 <= num2)
+                        nextFrame -= lastFrame;
+                        if (nextFrame >= 0 && nextFrame <= lastFrame)
                         {
-                            num4 = num2 - num4;
+                            nextFrame = lastFrame - nextFrame;
                             this.curAnimPlayState = TPSpriteAnimMode2.REVERSE;
                         }
                         else
                         {
-                            num4 = 0;
-                            flag = true;
+                            nextFrame = 0;
+                            bComplete = true;
                         }
                     }
                     else
                     {
-                        num4 = num - 1;
-                        flag = true;
+                        nextFrame = frameCount - 1;
+                        bComplete = true;
                     }
-                    if (flag)
+                    if (bComplete)
                     {
-                        num3 = 1;
+                        loopTime = 1;
                         this.curAnimPlayState = TPSpriteAnimMode2.STOP;
                     }
                 }
             }
-            else if (num4 >= num)
+            else if (nextFrame >= frameCount)
             {
                 if ((this.curAnimPlayMode & TPSpriteAnimMode2.PINGPONG) == TPSpriteAnimMode2.PINGPONG)
                 {
-                    if (num <= 1)
+                    if (frameCount <= 1)
                     {
-                        num3 = num4;
-                        num4 = 0;
+                        loopTime = nextFrame;
+                        nextFrame = 0;
                     }
                     else
                     {
-                        num3 = num4 / num2;
-                        if ((num3 & 1) == 0)
+                        loopTime = nextFrame / lastFrame;
+                        if ((loopTime & 1) == 0)
                         {
-                            num4 %= num2;
+                            nextFrame %= lastFrame;
                         }
                         else
                         {
-                            num4 = num2 - num4 % num2;
+                            nextFrame = lastFrame - nextFrame % lastFrame;
                             this.curAnimPlayState = TPSpriteAnimMode2.REVERSE;
                         }
                     }
-                    num3 /= 2;
-                    if (num3 > 0)
+                    loopTime /= 2;
+                    if (loopTime > 0)
                     {
-                        flag = true;
+                        bComplete = true;
                     }
                 }
                 else
                 {
-                    num3 = num4 / num;
-                    num4 %= num;
-                    flag = true;
+                    loopTime = nextFrame / frameCount;
+                    nextFrame %= frameCount;
+                    bComplete = true;
                 }
             }
         }
         else
         {
-            num4 = this.frameIndex - count;
+            nextFrame = this.frameIndex - count;
             if ((this.curAnimPlayMode & TPSpriteAnimMode2.LOOP) == TPSpriteAnimMode2.NONE)
             {
-                if (num4 < 0)
+                if (nextFrame < 0)
                 {
-                    num4 = 0;
-                    num3 = 1;
-                    flag = true;
+                    nextFrame = 0;
+                    loopTime = 1;
+                    bComplete = true;
                     this.curAnimPlayState = TPSpriteAnimMode2.STOP;
                 }
             }
-            else if (num4 < 0)
+            else if (nextFrame < 0)
             {
                 if ((this.curAnimPlayMode & TPSpriteAnimMode2.PINGPONG) == TPSpriteAnimMode2.PINGPONG)
                 {
-                    if (num <= 1)
+                    if (frameCount <= 1)
                     {
-                        num3 = -num4;
+                        loopTime = -nextFrame;
                     }
                     else
                     {
-                        num3 = -num4 / num2;
-                        if ((num3 & 1) == 0)
+                        loopTime = -nextFrame / lastFrame;
+                        if ((loopTime & 1) == 0)
                         {
-                            num4 = -num4 % num2;
+                            nextFrame = -nextFrame % lastFrame;
                             this.curAnimPlayState = TPSpriteAnimMode2.NORMAL;
                         }
                         else
                         {
-                            num4 = num2 + num4 % num2;
+                            nextFrame = lastFrame + nextFrame % lastFrame;
                         }
                     }
-                    num3 = num3 / 2 + 1;
-                    flag = true;
+                    loopTime = loopTime / 2 + 1;
+                    bComplete = true;
                 }
                 else
                 {
-                    num3 = (num2 - num4) / num;
-                    num4 = (num + num4 % num) % num;
-                    flag = true;
+                    loopTime = (lastFrame - nextFrame) / frameCount;
+                    nextFrame = (frameCount + nextFrame % frameCount) % frameCount;
+                    bComplete = true;
                 }
             }
         }
-        if (this.frameIndex != num4)
+        if (this.frameIndex != nextFrame)
         {
-            this.frameIndex = num4;
+            this.frameIndex = nextFrame;
             this.manager.ChangeSpriteCellUV(this, this.curAnim.Frames[this.frameIndex]);
         }
-        if (flag && this.animCallback != null)
+        if (bComplete && this.animCallback != null)
         {
-            this.animCallback(num3);
+            this.animCallback(loopTime);
         }
     }
 
     public void AdjustOrigianlVerticesAlign()
     {
-        float num = 0f;
+        float offset = 0f;
         switch (this._Align & TPAlign.X_MASK)
         {
             case TPAlign.CENTER:
@@ -237,12 +237,12 @@ public class TPSpriteCell2
             {
                 for (int i = 0; i < 4; i++)
                 {
-                    num += this.originalVertices[i].x;
+                    offset += this.originalVertices[i].x;
                 }
-                num *= 0.25f;
+                offset *= 0.25f;
                 for (int j = 0; j < 4; j++)
                 {
-                    this.originalVertices[j].x = this.originalVertices[j].x - num;
+                    this.originalVertices[j].x = this.originalVertices[j].x - offset;
                 }
                 break;
             }
@@ -250,14 +250,14 @@ public class TPSpriteCell2
             {
                 for (int k = 0; k < 4; k++)
                 {
-                    if (this.originalVertices[k].x < num)
+                    if (this.originalVertices[k].x < offset)
                     {
-                        num = this.originalVertices[k].x;
+                        offset = this.originalVertices[k].x;
                     }
                 }
                 for (int l = 0; l < 4; l++)
                 {
-                    this.originalVertices[l].x = this.originalVertices[l].x - num;
+                    this.originalVertices[l].x = this.originalVertices[l].x - offset;
                 }
                 break;
             }
@@ -265,62 +265,62 @@ public class TPSpriteCell2
             {
                 for (int m = 0; m < 4; m++)
                 {
-                    if (this.originalVertices[m].x > num)
+                    if (this.originalVertices[m].x > offset)
                     {
-                        num = this.originalVertices[m].x;
+                        offset = this.originalVertices[m].x;
                     }
                 }
                 for (int n = 0; n < 4; n++)
                 {
-                    this.originalVertices[n].x = this.originalVertices[n].x - num;
+                    this.originalVertices[n].x = this.originalVertices[n].x - offset;
                 }
                 break;
             }
         }
-        num = 0f;
+        offset = 0f;
         switch (this._Align & TPAlign.Y_MASK)
         {
             case TPAlign.CENTER:
             default:
             {
-                for (int num2 = 0; num2 < 4; num2++)
+                for (int i = 0; i < 4; i++)
                 {
-                    num += this.originalVertices[num2].y;
+                    offset += this.originalVertices[i].y;
                 }
-                num *= 0.25f;
-                for (int num3 = 0; num3 < 4; num3++)
+                offset *= 0.25f;
+                for (int i = 0; i < 4; i++)
                 {
-                    this.originalVertices[num3].y = this.originalVertices[num3].y - num;
+                    this.originalVertices[i].y = this.originalVertices[i].y - offset;
                 }
                 break;
             }
             case TPAlign.Y_TOP:
             {
-                for (int num4 = 0; num4 < 4; num4++)
+                for (int i = 0; i < 4; i++)
                 {
-                    if (this.originalVertices[num4].y > num)
+                    if (this.originalVertices[i].y > offset)
                     {
-                        num = this.originalVertices[num4].y;
+                        offset = this.originalVertices[i].y;
                     }
                 }
-                for (int num5 = 0; num5 < 4; num5++)
+                for (int i = 0; i < 4; i++)
                 {
-                    this.originalVertices[num5].y = this.originalVertices[num5].y - num;
+                    this.originalVertices[i].y = this.originalVertices[i].y - offset;
                 }
                 break;
             }
             case TPAlign.Y_BOTTOM:
             {
-                for (int num6 = 0; num6 < 4; num6++)
+                for (int i = 0; i < 4; i++)
                 {
-                    if (this.originalVertices[num6].y < num)
+                    if (this.originalVertices[i].y < offset)
                     {
-                        num = this.originalVertices[num6].y;
+                        offset = this.originalVertices[i].y;
                     }
                 }
-                for (int num7 = 0; num7 < 4; num7++)
+                for (int i = 0; i < 4; i++)
                 {
-                    this.originalVertices[num7].y = this.originalVertices[num7].y - num;
+                    this.originalVertices[i].y = this.originalVertices[i].y - offset;
                 }
                 break;
             }
