@@ -101,7 +101,7 @@ public class TPTouchControl : MonoBehaviour
 			{
 				object obj = TouchesFingerId[i];
 				if (obj == null) continue;
-				if (callback((Vector2)((Touch)obj).position))
+				if (callback(((Touch)obj).position))
 				{
 					return obj;
 				}
@@ -135,7 +135,7 @@ public class TPTouchControl : MonoBehaviour
 				object obj = TouchesFingerId[i];
 				if (obj == null) continue;
 				bAnyHit = true;
-				lastPos = (Vector2)((Touch)obj).position;
+				lastPos = ((Touch)obj).position;
 				if (callback(obj, lastPos, true)) break;
 			}
 			if (bNeedNoTouchCall && !bAnyHit)

@@ -76,7 +76,7 @@ public class TPTextureBar : TPTextureMeta
 	
 	public void RefreshBarX(float curVal, float Total)
 	{
-		float percent = TPMath.FloatIsZero(Total) ? 1f : (float)curVal / (float)Total;
+		float percent = TPMath.FloatIsZero(Total) ? 1f : curVal / Total;
 		
 		PixelsIn960x640.x = FullOfPixelsIn960x640.x * percent;
 		
@@ -85,7 +85,7 @@ public class TPTextureBar : TPTextureMeta
 	
 	public void RefreshBarY(float curVal, float Total)
 	{
-		float percent = TPMath.FloatIsZero(Total) ? 1f : (float)curVal / (float)Total;
+		float percent = TPMath.FloatIsZero(Total) ? 1f : curVal / Total;
 		
 		PixelsIn960x640.y = FullOfPixelsIn960x640.y * percent;
 		Refresh();

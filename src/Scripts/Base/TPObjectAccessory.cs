@@ -29,8 +29,7 @@ public class TPObjectAccessory //附属对象
     public TPObjectAccessory(TPObjectSuper p)
     {
         owner = p;
-        TPObjectSuper po = p;
-        ownerTransform = po.transform;
+        ownerTransform = p.transform;
 
         OldVar.SetTransform(ownerTransform);
         CurVar.SetTransform(ownerTransform);
@@ -47,8 +46,7 @@ public class TPObjectAccessory //附属对象
                             )
     {
         owner = p;
-        TPObjectSuper po = p;
-        ownerTransform = po.transform;
+        ownerTransform = p.transform;
         InitAllVar();
         _ColorCallback = _CC;
         _PosCallback = _PC;

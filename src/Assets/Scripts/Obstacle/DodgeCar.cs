@@ -24,7 +24,7 @@ public class DodgeCar : ObstacleCarBase
         
         if (PO.Title.bReleaseRage)
         {
-            HitIcon p = TPUnity.New(PO.Title.HitIconPrefab) as HitIcon;
+            HitIcon p = TPUnity.New(PO.Title.HitIconPrefab);
             p.SetTarget(this);
         }
         NewThread(Thread_Move);

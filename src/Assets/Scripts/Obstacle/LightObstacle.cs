@@ -20,7 +20,7 @@ public class LightObstacle : Obstacle
         case PIXELOUTRUN.OBSTACLE_TYPE.BOX_WOOD:
             return;
         }
-        FireParticle p = TPUnity.New(PO.Title.FireParticlePrefab,GetRealPos()) as FireParticle;
+        FireParticle p = TPUnity.New(PO.Title.FireParticlePrefab,GetRealPos());
         p.SetParent(this.gameObject);
     }
 

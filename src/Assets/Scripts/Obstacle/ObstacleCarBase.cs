@@ -72,13 +72,13 @@ public class ObstacleCarBase : CriticalObstacle
 
     void NewDarkSmokeParticle()
     {
-        TPParticle p = TPUnity.New(PO.Title.DarkSmokePrefab, GetRealPos()) as TPParticle;
+        TPParticle p = TPUnity.New(PO.Title.DarkSmokePrefab, GetRealPos());
         p.SetParent(this.gameObject);
     }
 
     void NewFireParticle()
     {
-        FireParticle p = TPUnity.New(PO.Title.FireParticlePrefab, GetRealPos()) as FireParticle;
+        FireParticle p = TPUnity.New(PO.Title.FireParticlePrefab, GetRealPos());
         p.SetParent(this.gameObject);
     }
     
@@ -86,7 +86,7 @@ public class ObstacleCarBase : CriticalObstacle
     {
         if(bDie)
         return;
-        FireParticle p = TPUnity.New(PO.Title.FireParticlePrefab,GetRealPos()) as FireParticle;
+        FireParticle p = TPUnity.New(PO.Title.FireParticlePrefab,GetRealPos());
         p.SetParent(this.gameObject);
         DieRandomDir();
         PO.Title.IncHitCar();
@@ -99,7 +99,7 @@ public class ObstacleCarBase : CriticalObstacle
         StopEngineSound();
         TPBase.SoundObject.PlayOne(2);
         TPBase.SoundObject.PlayOne(20);
-        CrackParticle p = TPUnity.New(PO.Title.SmallGlassPrefab,GetRealPos()) as CrackParticle;
+        CrackParticle p = TPUnity.New(PO.Title.SmallGlassPrefab,GetRealPos());
         p.ExplodeDir(thisRigidbody2D.velocity);
         TPUnity.InstantiatePrefab(PO.Title.HitSparkPrefab,rp);
         bDie = true;

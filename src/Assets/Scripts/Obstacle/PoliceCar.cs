@@ -30,7 +30,7 @@ public class PoliceCar : ObstacleCarBase
         
         if (PO.Title.bReleaseRage)
         {
-            HitIcon p = TPUnity.New(PO.Title.HitIconPrefab) as HitIcon;
+            HitIcon p = TPUnity.New(PO.Title.HitIconPrefab);
             p.SetTarget(this);
         }
         NewThread(Thread_TracePlayer);

@@ -64,7 +64,7 @@ public class TPResource2
     protected bool BTSIDXJC(ref uint ToSet, int Index)
     {
         uint Target = (uint)(1 << Index);
-        uint p = (uint)(ToSet & Target);
+        uint p = ToSet & Target;
         ToSet |= Target;
         return p != 0;
     }
