@@ -73,9 +73,9 @@ public class TPTiltControl : MonoBehaviour
 			if (TPMath.FloatIsZero(accurateDeltaTime))
 			{
 				vAcc.Normalize();
-				accurateXAngle = 90 - Mathf.Acos(Mathf.Clamp(Vector3.Dot(vAcc, Vector3.right), -1, 1)) * 57.29578F;
-				accurateYAngle = 90 - Mathf.Acos(Mathf.Clamp(Vector3.Dot(vAcc, Vector3.up), -1, 1)) 	* 57.29578F;
-				accurateZAngle = 90 - Mathf.Acos(Mathf.Clamp(Vector3.Dot(vAcc, Vector3.forward), -1, 1)) * 57.29578F;
+				accurateXAngle = 90 - Mathf.Acos(Mathf.Clamp(Vector3.Dot(vAcc, Vector3.right), -1, 1)) * Mathf.Rad2Deg;
+				accurateYAngle = 90 - Mathf.Acos(Mathf.Clamp(Vector3.Dot(vAcc, Vector3.up), -1, 1)) 	* Mathf.Rad2Deg;
+				accurateZAngle = 90 - Mathf.Acos(Mathf.Clamp(Vector3.Dot(vAcc, Vector3.forward), -1, 1)) * Mathf.Rad2Deg;
 				
 				ReverseAngleAndCalibrate();
 				return;
@@ -85,9 +85,9 @@ public class TPTiltControl : MonoBehaviour
 			accurateZAngleAmount = accurateVector.z;
 			accurateVector /= accurateDeltaTime;
 			accurateVector.Normalize();
-			accurateXAngle = 90 - Mathf.Acos(Mathf.Clamp(Vector3.Dot(accurateVector, Vector3.right), -1, 1)) * 57.29578F;
-			accurateYAngle = 90 - Mathf.Acos(Mathf.Clamp(Vector3.Dot(accurateVector, Vector3.up), -1, 1)) * 57.29578F;
-			accurateZAngle = 90 - Mathf.Acos(Mathf.Clamp(Vector3.Dot(accurateVector, Vector3.forward), -1, 1)) * 57.29578F;
+			accurateXAngle = 90 - Mathf.Acos(Mathf.Clamp(Vector3.Dot(accurateVector, Vector3.right), -1, 1)) * Mathf.Rad2Deg;
+			accurateYAngle = 90 - Mathf.Acos(Mathf.Clamp(Vector3.Dot(accurateVector, Vector3.up), -1, 1)) * Mathf.Rad2Deg;
+			accurateZAngle = 90 - Mathf.Acos(Mathf.Clamp(Vector3.Dot(accurateVector, Vector3.forward), -1, 1)) * Mathf.Rad2Deg;
 			
 			ReverseAngleAndCalibrate();
 		}

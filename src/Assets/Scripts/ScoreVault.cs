@@ -19,6 +19,6 @@ public class ScoreVault
 
 	public ScoreVault() 
 	{
-		lastShareTime = System.DateTime.Today - new System.TimeSpan(864000000000L);
+		lastShareTime = System.DateTime.Today - new System.TimeSpan(System.TimeSpan.TicksPerDay);
 	}
 }

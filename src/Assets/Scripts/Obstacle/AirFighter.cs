@@ -28,7 +28,7 @@ public class AirFighter : ObstaclePlaneBase
         {
             timePass += Time.deltaTime;
             if (GetRealPosY() - PO.Player.GetRealPosY() <= startSpeedPlyerYDist ||
-                timePass >= startSpeedPlyerYDist)
+                timePass >= 10.0f)
             {
                 SetStartSpeed();
                 break;
